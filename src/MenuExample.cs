@@ -628,7 +628,7 @@ public class MenuExample : Script
                 {
                     // Enum.TryParse is case-insensitive here, so "numpad7" and "NumPad7" both
                     // resolve to Keys.NumPad7.
-                    if (Enum.TryParse(txtinput2, true, out menu_key)) { Enum.TryParse(txtinput2, true, out menu_key); Config.SetValue<Keys>("General", "menu_key", menu_key); Config.Save(); item.Text = "Golf Menu Key (Shift + ): \t" + Convert.ToString(menu_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out menu_key); Config.SetValue<Keys>("General", "menu_key", menu_key); Config.Save(); item.Text = "Golf Menu Key (Shift + ): \t" + Convert.ToString(menu_key); }
                 }
             }
             if (index == 1)
@@ -637,7 +637,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out add_ball_key)) { Enum.TryParse(txtinput2, true, out add_ball_key); Config.SetValue<Keys>("General", "add_ball_key", add_ball_key); Config.Save(); item.Text = "Add Ball: \t" + Convert.ToString(add_ball_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out add_ball_key); Config.SetValue<Keys>("General", "add_ball_key", add_ball_key); Config.Save(); item.Text = "Add Ball: \t" + Convert.ToString(add_ball_key); }
                 }
             }
             if (index == 2)
@@ -646,7 +646,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out del_ball_key)) { Enum.TryParse(txtinput2, true, out del_ball_key); Config.SetValue<Keys>("General", "del_ball_key", del_ball_key); Config.Save(); item.Text = "Delete Ball Key (Shift + ): \t" + Convert.ToString(del_ball_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out del_ball_key); Config.SetValue<Keys>("General", "del_ball_key", del_ball_key); Config.Save(); item.Text = "Delete Ball Key (Shift + ): \t" + Convert.ToString(del_ball_key); }
                 }
             }
             if (index == 3)
@@ -655,7 +655,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out start_key)) { Enum.TryParse(txtinput2, true, out start_key); Config.SetValue<Keys>("General", "start_key", start_key); Config.Save(); item.Text = "Start Key: \t" + Convert.ToString(start_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out start_key); Config.SetValue<Keys>("General", "start_key", start_key); Config.Save(); item.Text = "Start Key: \t" + Convert.ToString(start_key); }
                 }
             }
             if (index == 4)
@@ -664,7 +664,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out swing_key)) { Enum.TryParse(txtinput2, true, out swing_key); Config.SetValue<Keys>("General", "swing_key", swing_key); Config.Save(); item.Text = "Swing Key: \t" + Convert.ToString(swing_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out swing_key); Config.SetValue<Keys>("General", "swing_key", swing_key); Config.Save(); item.Text = "Swing Key: \t" + Convert.ToString(swing_key); }
                 }
             }
             if (index == 5)
@@ -673,7 +673,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out teleport_key)) { Enum.TryParse(txtinput2, true, out teleport_key); Config.SetValue<Keys>("General", "teleport_key", teleport_key); Config.Save(); item.Text = "Ball Teleport Key (Ctrl + ): \t" + Convert.ToString(teleport_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out teleport_key); Config.SetValue<Keys>("General", "teleport_key", teleport_key); Config.Save(); item.Text = "Ball Teleport Key (Ctrl + ): \t" + Convert.ToString(teleport_key); }
                 }
             }
             if (index == 6)
@@ -682,7 +682,7 @@ public class MenuExample : Script
                 string txtinput2 = GTA.Game.GetUserInput(4);
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
-                    if (Enum.TryParse(txtinput2, true, out camera_key)) { Enum.TryParse(txtinput2, true, out camera_key); Config.SetValue<Keys>("General", "camera_key", camera_key); Config.Save(); item.Text = "Camera Key (Shift + ): \t" + Convert.ToString(camera_key); }
+                    if (Enum.TryParse(txtinput2, true, out Keys _)) { Enum.TryParse(txtinput2, true, out camera_key); Config.SetValue<Keys>("General", "camera_key", camera_key); Config.Save(); item.Text = "Camera Key (Shift + ): \t" + Convert.ToString(camera_key); }
                 }
             }
         }
