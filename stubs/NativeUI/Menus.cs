@@ -55,11 +55,11 @@ namespace NativeUI
         public event ListChangedEvent OnListChange;
         public event CheckboxChangeEvent OnCheckboxChange;
 
-        public string Title { get; }
-        public string Subtitle { get; }
-        public UIMenu ParentMenu { get; internal set; }
-        public List<UIMenuItem> MenuItems { get; } = new List<UIMenuItem>();
-        public int CurrentSelection { get; private set; }
+        internal string Title { get; }
+        internal string Subtitle { get; }
+        internal UIMenu ParentMenu { get; set; }
+        internal List<UIMenuItem> MenuItems { get; } = new List<UIMenuItem>();
+        internal int CurrentSelection { get; private set; }
         internal Dictionary<UIMenuItem, UIMenu> Children { get; } = new Dictionary<UIMenuItem, UIMenu>();
 
         public bool Visible
@@ -136,7 +136,7 @@ namespace NativeUI
         }
 
         public string Text { get; set; }
-        public string Description { get; set; }
+        internal string Description { get; }
 
         internal virtual string Line => Text;
     }
@@ -149,8 +149,8 @@ namespace NativeUI
             Index = index;
         }
 
-        public List<dynamic> Items { get; set; }
-        public int Index { get; set; }
+        public List<dynamic> Items { get; }
+        internal int Index { get; set; }
 
         internal override string Line => Text + ": < " + Items[Index] + " >";
     }

@@ -85,7 +85,7 @@ namespace GTA
         }
 
         /// <summary>Turns a vector from the entity's own axes into world axes: roll about Y, then pitch about X, then heading about Z.</summary>
-        public Vector3 Turn(Vector3 local)
+        internal Vector3 Turn(Vector3 local)
         {
             Vector3 r = Rotation * (float)(System.Math.PI / 180.0);
             double cos = System.Math.Cos(r.Y), sin = System.Math.Sin(r.Y);
@@ -134,7 +134,7 @@ namespace GTA
         }
 
         public Tasks Task { get; }
-        public int Health { get; private set; } = 200;
+        int health = 200;
 
         public Gender Gender
         {
@@ -148,8 +148,8 @@ namespace GTA
 
         public void ApplyDamage(int damageAmount)
         {
-            Health -= damageAmount;
-            Console.WriteLine(Model + " takes " + damageAmount + " damage, health " + Health);
+            health -= damageAmount;
+            Console.WriteLine(Model + " takes " + damageAmount + " damage, health " + health);
         }
 
         public int GetBoneIndex(Bone boneId)
@@ -233,7 +233,7 @@ namespace GTA
             sizes["blista"] = new[] { new Vector3(-1f, -2.4f, -0.5f), new Vector3(1f, 2.4f, 1f) };
         }
 
-        public Model(int hash)
+        internal Model(int hash)
         {
             Hash = hash;
         }
@@ -248,7 +248,7 @@ namespace GTA
             lock (names) names[Hash] = hash.ToString();
         }
 
-        public int Hash { get; }
+        internal int Hash { get; }
 
         public static implicit operator Model(string name) => new Model(name);
         public static implicit operator Model(PedHash hash) => new Model(hash);

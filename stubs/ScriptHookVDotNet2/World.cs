@@ -85,7 +85,7 @@ namespace GTA
             Rotation = rotation;
         }
 
-        public Vector3 Position { get; set; }
+        internal Vector3 Position { get; set; }
         public Vector3 Rotation { get; set; }
 
         public void AttachTo(Entity entity, Vector3 offset)
