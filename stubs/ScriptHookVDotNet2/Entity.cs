@@ -240,12 +240,12 @@ namespace GTA
 
         public Model(string name) : this(HashOf(name))
         {
-            lock (names) names[Hash] = name;
+            names[Hash] = name;
         }
 
         public Model(PedHash hash) : this((int)hash)
         {
-            lock (names) names[Hash] = hash.ToString();
+            names[Hash] = hash.ToString();
         }
 
         internal int Hash { get; }
@@ -262,7 +262,7 @@ namespace GTA
             get
             {
                 string name;
-                lock (names) names.TryGetValue(Hash, out name);
+                names.TryGetValue(Hash, out name);
                 Vector3[] size;
                 return name != null && sizes.TryGetValue(name, out size) ? size : new[] { defaultMin, defaultMax };
             }
@@ -297,7 +297,7 @@ namespace GTA
         public override string ToString()
         {
             string name;
-            lock (names) names.TryGetValue(Hash, out name);
+            names.TryGetValue(Hash, out name);
             return name ?? "model " + Hash;
         }
     }
