@@ -38,11 +38,7 @@ namespace GTA
             set { rotation = value; }
         }
 
-        public Vector3 Velocity
-        {
-            get { return deleted ? Vector3.Zero : parent == null ? velocity : parent.Velocity; }
-            set { velocity = value; }
-        }
+        public Vector3 Velocity => deleted ? Vector3.Zero : parent == null ? velocity : parent.Velocity;
 
         public Vector3 ForwardVector => Turn(new Vector3(0f, 1f, 0f));
         public Vector3 RightVector => Turn(new Vector3(1f, 0f, 0f));
@@ -218,7 +214,7 @@ namespace GTA
     public struct Model : IEquatable<Model>
     {
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        static readonly Vector3 defaultMin = new Vector3(-0.25f, -0.25f, 0f), defaultMax = new Vector3(0.25f, 0.25f, 0.5f);
+        static readonly Vector3[] defaultSize = { new Vector3(-0.25f, -0.25f, 0f), new Vector3(0.25f, 0.25f, 0.5f) };
         static readonly Dictionary<string, Vector3[]> sizes = new Dictionary<string, Vector3[]>(StringComparer.OrdinalIgnoreCase);
 
         static Model()
@@ -264,7 +260,7 @@ namespace GTA
                 string name;
                 names.TryGetValue(Hash, out name);
                 Vector3[] size;
-                return name != null && sizes.TryGetValue(name, out size) ? size : new[] { defaultMin, defaultMax };
+                return name != null && sizes.TryGetValue(name, out size) ? size : defaultSize;
             }
         }
 
