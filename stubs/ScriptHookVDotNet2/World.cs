@@ -40,7 +40,7 @@ namespace GTA
             Console.WriteLine("Explosion " + type + " at " + position + ", radius " + radius);
         }
 
-        public static Camera CreateCamera(Vector3 position, Vector3 rotation, float fov) => new Camera(position, rotation);
+        public static Camera CreateCamera(Vector3 position, Vector3 rotation, float fov) => new Camera(rotation);
 
         /// <summary>The scripted camera that the view shows, or null for the game's own camera.</summary>
         public static Camera RenderingCamera
@@ -77,21 +77,17 @@ namespace GTA
         }
     }
 
+    /// <summary>A scripted camera; nothing is rendered here, so it only has to be there to switch the view to.</summary>
     public sealed class Camera
     {
-        internal Camera(Vector3 position, Vector3 rotation)
+        internal Camera(Vector3 rotation)
         {
-            Position = position;
             Rotation = rotation;
         }
 
-        internal Vector3 Position { get; set; }
         public Vector3 Rotation { get; set; }
 
-        public void AttachTo(Entity entity, Vector3 offset)
-        {
-            Position = entity.Position + entity.Turn(offset);
-        }
+        public void AttachTo(Entity entity, Vector3 offset) { }
     }
 
     public enum ExplosionType
