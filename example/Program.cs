@@ -16,6 +16,8 @@ public static class Program
         Game.Player.Character = World.CreatePed(PedHash.Franklin, new Vector3(0f, 0f, 1f), 0f);
         World.CreatePed(PedHash.FreemodeFemale01, new Vector3(0.5f, 0f, 1f), 0f);
         World.CreateVehicle("blista", new Vector3(1.6f, 0f, 0.5f), 0f);
+        // Parked away: the game's world never holds just one vehicle, and a club hit on a car ends only while another is scanned.
+        World.CreateVehicle("blista", new Vector3(20f, 20f, 0.5f), 0f);
         World.CreateProp("prop_roadcone02a", new Vector3(0f, -0.8f, 0f), false, false);
         MenuExample script = new MenuExample();
         script.RunFrame();

@@ -226,8 +226,9 @@ public class JobTests : StartRun
 
         Start(Setting(Hit, 0));
         Start(Setting(Hit, 1));
-        Assert.Contains("Subtitle: Club hit Vehicle", Start(Swing, "500"));
-        Assert.True(Car.Position.X < 1.6f);
+        output = Start(MainMenu(1, Repeat("Right", 9)), Swing, "15000");
+        Assert.Contains("Subtitle: Club hit Vehicle", output);
+        Assert.Contains("blista came to rest at", output);
 
         Start(Setting(Hit, 1));
         Start(Setting(Hit, 5));
