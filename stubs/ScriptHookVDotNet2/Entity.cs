@@ -253,12 +253,21 @@ namespace GTA
 
         internal Vector3 Minimum => Size[0];
 
-        Vector3[] Size
+        string Name
         {
             get
             {
                 string name;
                 names.TryGetValue(Hash, out name);
+                return name;
+            }
+        }
+
+        Vector3[] Size
+        {
+            get
+            {
+                string name = Name;
                 Vector3[] size;
                 return name != null && sizes.TryGetValue(name, out size) ? size : defaultSize;
             }
@@ -290,11 +299,6 @@ namespace GTA
         public override bool Equals(object obj) => obj is Model other && Equals(other);
         public override int GetHashCode() => Hash;
 
-        public override string ToString()
-        {
-            string name;
-            names.TryGetValue(Hash, out name);
-            return name ?? "model " + Hash;
-        }
+        public override string ToString() => Name ?? "model " + Hash;
     }
 }
