@@ -1397,10 +1397,11 @@ public class MenuExample : Script
                         fwd.Normalize();
                         GTA.Math.Vector3 right = GTA.Math.Vector3.Cross(GTA.Math.Vector3.WorldUp, fwd);
                         right.Normalize();
-                        // With a nonzero hook_slice the sideways factor flips between 0 and 1 on
-                        // each call. With hook_slice 0 it is forced to 0.
-                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { hit_pedveh_y = 1.0f; }
-                        else { hit_pedveh_y = 0.0f; }
+                        // The sideways factor is the Hit PedVeh Force Y setting, or 1 when that is 0
+                        // and hook_slice is nonzero, so the hook or slice still pushes sideways.
+                        float side_hit_pedveh_y;
+                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
+                        else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
                         // ball_height 0 is treated as 1, giving -0.49. This value multiplies
                         // WorldDown, so a negative result pushes upward. For example, ball_height
@@ -1413,7 +1414,7 @@ public class MenuExample : Script
                         // the forward push, never reverse it.
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
@@ -1536,14 +1537,15 @@ public class MenuExample : Script
                         fwd.Normalize();
                         GTA.Math.Vector3 right = GTA.Math.Vector3.Cross(GTA.Math.Vector3.WorldUp, fwd);
                         right.Normalize();
-                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { hit_pedveh_y = 1.0f; }
-                        else { hit_pedveh_y = 0.0f; }
+                        float side_hit_pedveh_y;
+                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
+                        else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
                         float tmplate_hit_pedveh_z = -0.5f + (float)ball_height * 0.01f;
                         float tmplate_hit_pedveh_y = 1.0f + (float)hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
@@ -1650,14 +1652,15 @@ public class MenuExample : Script
                         fwd.Normalize();
                         GTA.Math.Vector3 right = GTA.Math.Vector3.Cross(GTA.Math.Vector3.WorldUp, fwd);
                         right.Normalize();
-                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { hit_pedveh_y = 1.0f; }
-                        else { hit_pedveh_y = 0.0f; }
+                        float side_hit_pedveh_y;
+                        if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
+                        else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
                         float tmplate_hit_pedveh_z = -0.5f + (float)ball_height * 0.01f;
                         float tmplate_hit_pedveh_y = 1.0f + (float)hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
