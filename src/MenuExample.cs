@@ -1246,6 +1246,7 @@ public class MenuExample : Script
                 AudioFileReader audioFile = new AudioFileReader("scripts\\golf_sounds\\" + sound_file);
                 outputDevice = new WaveOutEvent();
                 outputDevice.Init(audioFile);
+                outputDevice.PlaybackStopped += (stopped, args) => { ((WaveOutEvent)stopped).Dispose(); audioFile.Dispose(); };
                 outputDevice.Play();
                 // Once a club hit has produced its sound, this flag stops the per-tick hit code
                 // from calling playSound and createRandom again. The flag is cleared on the next
@@ -1342,9 +1343,10 @@ public class MenuExample : Script
                     string sound_file = "In_hole.wav";
                     AudioFileReader audioFile = new AudioFileReader("scripts\\golf_sounds\\" + sound_file);
                     // Each hole sound gets its own output device, so it plays even while a club
-                    // sound is still going.
+                    // sound is still going. Both are released when it stops.
                     WaveOutEvent holeDevice = new WaveOutEvent();
                     holeDevice.Init(audioFile);
+                    holeDevice.PlaybackStopped += (stopped, args) => { holeDevice.Dispose(); audioFile.Dispose(); };
                     holeDevice.Play();
                 }
                 catch (Exception ex)
