@@ -1693,7 +1693,7 @@ public class MenuExample : Script
         GTA.Math.Vector3 offset = new GTA.Math.Vector3(-1.0f, 0.0f, 0.0f);
         CamPos += offset;
 
-        // The camera is created once per ball and dropped when the ball is deleted, so a new ball
+        // The camera is created once per ball and destroyed when the ball is deleted, so a new ball
         // gets a new camera.
         if(BallCam == null) { BallCam = World.CreateCamera(GTA.Math.Vector3.Zero, GolfBall.Rotation, 50.0f); }
 
@@ -1875,9 +1875,9 @@ public class MenuExample : Script
         }
         if (e.KeyCode == del_ball_key && e.Modifiers == Keys.Shift && GolfBall != null)
         {
-            // The camera reference is cleared with the ball so SetGolfCam creates a new one for
-            // the next ball. start_time 0 stops applyForceCustom.
-            GolfBall.Delete(); GolfBall = null; World.RenderingCamera = null; BallCam = null;
+            // The camera is destroyed with the ball so SetGolfCam creates a new one for the next
+            // ball. start_time 0 stops applyForceCustom.
+            GolfBall.Delete(); GolfBall = null; World.RenderingCamera = null; BallCam?.Destroy(); BallCam = null;
             start_time = 0;
             UI.ShowSubtitle("Ball removed", 5000);
         }

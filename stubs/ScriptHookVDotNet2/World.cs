@@ -88,6 +88,8 @@ namespace GTA
         public Vector3 Rotation { get; set; }
 
         public void AttachTo(Entity entity, Vector3 offset) { }
+
+        public void Destroy() { }
     }
 
     public enum ExplosionType
