@@ -1092,6 +1092,7 @@ public class MenuExample : Script
         loadCfg();
     }
 
+    Random random = new Random();
     /// <summary>
     /// Builds the per-swing random offsets random_final_x/y/z from the menu's integer Random X/Y/Z
     /// settings, in tenths of a force unit.
@@ -1100,14 +1101,14 @@ public class MenuExample : Script
     {
         // One sign of either -1 or +1 is drawn per call and shared by all three axes, so X, Y and
         // Z all push the same way. Next(0, 2) returns 0 or 1, which maps to -1 or +1.
-        int add_or_substract = new Random().Next(0, 2) * 2 - 1;
+        int add_or_substract = random.Next(0, 2) * 2 - 1;
         if (random_hit_x >= 0)
         {
             // Next's upper bound is exclusive, hence the +1. With random_hit_x = 15 this draws
             // 0..15, and after the /10 below the result is 0.0..1.5 with the shared sign. A
             // negative random_hit_x from the ini skips this step and keeps the value from the
             // previous call.
-            random_final_x = new Random().Next(0, random_hit_x + 1);
+            random_final_x = random.Next(0, random_hit_x + 1);
             random_final_x = random_final_x * add_or_substract / 10;
         }
         // The shot loops later push the ball forward by 2.2 (wood), 1.2 (iron) or 0.4 (wedge) plus
@@ -1119,12 +1120,12 @@ public class MenuExample : Script
         }
         if (random_hit_y >= 0)
         {
-            random_final_y = new Random().Next(0, random_hit_y + 1);
+            random_final_y = random.Next(0, random_hit_y + 1);
             random_final_y = random_final_y * add_or_substract / 10;
         }
         if (random_hit_z >= 0)
         {
-            random_final_z = new Random().Next(0, random_hit_z + 1);
+            random_final_z = random.Next(0, random_hit_z + 1);
             random_final_z = random_final_z * add_or_substract / 10;
         }
     }
@@ -1887,7 +1888,7 @@ public class MenuExample : Script
         {
             anim_stage = 0;
             // Next(1, 10) yields 1..9.
-            water_shot_chance = new Random().Next(1, 10);
+            water_shot_chance = random.Next(1, 10);
             stop_playing_ontick = 0;
             // The start key toggles the club: the first press spawns and attaches it in the idle
             // stance, the second removes it and clears the animation.
