@@ -1409,10 +1409,10 @@ public class MenuExample : Script
                         // ball_height 0 is treated as 1, giving -0.49. This value multiplies
                         // WorldDown, so a negative result pushes upward. For example, ball_height
                         // 30 gives -0.2.
-                        float tmplate_hit_pedveh_z = -0.5f + (float)ball_height * 0.01f;
+                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
                         // hook_slice scales the sideways push. 30 gives 1 + 3 = 4 and -30 gives
                         // -2.
-                        float tmplate_hit_pedveh_y = 1.0f + (float)hook_slice * 0.1f;
+                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         // Taking the absolute value of X means the random part can only strengthen
                         // the forward push, never reverse it.
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
@@ -1421,7 +1421,7 @@ public class MenuExample : Script
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
-                        combinedVelocity = combinedVelocity * (float)force;
+                        combinedVelocity = combinedVelocity * force;
                         // The push is scaled by force and divided by 10. For example, force 10
                         // with val_x 0.1 gives 0.1 along fwd.
                         HitPed.ApplyForce(combinedVelocity / 10);
@@ -1489,7 +1489,7 @@ public class MenuExample : Script
                         pedRight * ball_imp_y +
                         pedUp * ball_imp_z;
 
-                    worldVelocity = worldVelocity * (float)force;
+                    worldVelocity = worldVelocity * force;
 
                     ped.ApplyForce(worldVelocity / 10);
 
@@ -1544,15 +1544,15 @@ public class MenuExample : Script
                         if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
                         else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
-                        float tmplate_hit_pedveh_z = -0.5f + (float)ball_height * 0.01f;
-                        float tmplate_hit_pedveh_y = 1.0f + (float)hook_slice * 0.1f;
+                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
+                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
                         float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
-                        combinedVelocity = combinedVelocity * (float)force;
+                        combinedVelocity = combinedVelocity * force;
                         v.ApplyForce(combinedVelocity / 10);
                     }
                     else if (Game.GameTime > veh_hit_time + force_multiplier * 100 && is_veh_hit == 1)
@@ -1609,7 +1609,7 @@ public class MenuExample : Script
                         pedRight * ball_imp_y +
                         pedUp * ball_imp_z;
 
-                    worldVelocity = worldVelocity * (float)force;
+                    worldVelocity = worldVelocity * force;
 
                     v.ApplyForce(worldVelocity / 10);
 
@@ -1659,15 +1659,15 @@ public class MenuExample : Script
                         if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
                         else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
-                        float tmplate_hit_pedveh_z = -0.5f + (float)ball_height * 0.01f;
-                        float tmplate_hit_pedveh_y = 1.0f + (float)hook_slice * 0.1f;
+                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
+                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
                         float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
                         float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
-                        combinedVelocity = combinedVelocity * (float)force;
+                        combinedVelocity = combinedVelocity * force;
                         p.ApplyForce(combinedVelocity / 10);
                     }
                     else if (Game.GameTime > prop_hit_time + force_multiplier * 100 && is_prop_hit == 1)
@@ -1716,8 +1716,8 @@ public class MenuExample : Script
 
         return new GTA.Math.Vector3
         {
-            X = (float)((-Math.Sin(radiansZ) * num)),
-            Y = (float)((Math.Cos(radiansZ) * num)),
+            X = (float)(-Math.Sin(radiansZ) * num),
+            Y = (float)(Math.Cos(radiansZ) * num),
             Z = (float)Math.Sin(radiansX),
         };
     }
@@ -1912,7 +1912,7 @@ public class MenuExample : Script
                     int is_female = 0;
                     // The female grip offsets apply only to female peds that are not one of the
                     // five listed player models.
-                    if (PlayerPed.Model != (Model)PedHash.FreemodeFemale01 && PlayerPed.Model != (Model)PedHash.FreemodeMale01 && PlayerPed.Model != (Model)PedHash.Michael && PlayerPed.Model != (Model)PedHash.Franklin && PlayerPed.Model != (Model)PedHash.Trevor && PlayerPed.Gender == Gender.Female)
+                    if (PlayerPed.Model != PedHash.FreemodeFemale01 && PlayerPed.Model != PedHash.FreemodeMale01 && PlayerPed.Model != PedHash.Michael && PlayerPed.Model != PedHash.Franklin && PlayerPed.Model != PedHash.Trevor && PlayerPed.Gender == Gender.Female)
                     { is_female = 1; }
 
                     if (putt_custom_club == 5)
