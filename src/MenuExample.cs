@@ -171,10 +171,8 @@ public class MenuExample : Script
                     // The flag and hole share one point 1 m in front of the player. The hole check
                     // in onTick measures from the hole.
                     GTA.Math.Vector3 pedpos = GTA.Game.Player.Character.Position + GTA.Game.Player.Character.ForwardVector*1.0f;
-                    GTA.Math.Vector3 flagpos = new GTA.Math.Vector3(pedpos.X, pedpos.Y, pedpos.Z);
-                    GTA.Math.Vector3 holepos = new GTA.Math.Vector3(pedpos.X, pedpos.Y, pedpos.Z);
-                    GolfFlag = World.CreateProp("prop_golfflag", flagpos, GTA.Game.Player.Character.Rotation, false, true);
-                    GolfHole = World.CreateProp("ng_proc_sodacup_lid", holepos, GTA.Game.Player.Character.Rotation, false, true);
+                    GolfFlag = World.CreateProp("prop_golfflag", pedpos, GTA.Game.Player.Character.Rotation, false, true);
+                    GolfHole = World.CreateProp("ng_proc_sodacup_lid", pedpos, GTA.Game.Player.Character.Rotation, false, true);
                     GolfFlag.AddBlip();
                     GolfFlag.CurrentBlip.Color = BlipColor.Red;
                     GolfFlag.CurrentBlip.Scale = 0.8f;
@@ -310,7 +308,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(100);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -379,7 +376,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -392,7 +388,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -405,7 +400,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -418,7 +412,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(0);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -436,7 +429,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -449,7 +441,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -462,7 +453,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -475,7 +465,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -488,7 +477,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -506,7 +494,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -522,7 +509,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -538,7 +524,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -559,7 +544,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -572,7 +556,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -585,7 +568,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(10);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -598,7 +580,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(1);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -694,7 +675,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -712,7 +692,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -745,7 +724,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -758,7 +736,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -771,7 +748,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -797,7 +773,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -815,7 +790,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -828,7 +802,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -841,7 +814,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(7);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -854,7 +826,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -872,7 +843,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -885,7 +855,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(4);
-                float _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (float.TryParse(txtinput2, out _))
@@ -912,7 +881,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(6);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -927,7 +895,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(6);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -943,7 +910,6 @@ public class MenuExample : Script
             {
                 GTA.Game.DisableAllControlsThisFrame(0);
                 string txtinput2 = GTA.Game.GetUserInput(6);
-                int _;
                 if (!String.IsNullOrEmpty(txtinput2))
                 {
                     if (int.TryParse(txtinput2, out _))
@@ -1341,8 +1307,7 @@ public class MenuExample : Script
             {
                 try
                 {
-                    string sound_file = "In_hole.wav";
-                    AudioFileReader audioFile = new AudioFileReader("scripts\\golf_sounds\\" + sound_file);
+                    AudioFileReader audioFile = new AudioFileReader("scripts\\golf_sounds\\In_hole.wav");
                     // Each hole sound gets its own output device, so it plays even while a club
                     // sound is still going. Both are released when it stops.
                     WaveOutEvent holeDevice = new WaveOutEvent();
@@ -1630,9 +1595,7 @@ public class MenuExample : Script
 
                 if (toggle_hit_prop)
                 {
-                    // The same bounds as modelMin and modelMax, read again from the output
-                    // arguments.
-                    if (GolfBall == null && anim_stage == 2 && IsInsideVehicleOBB(GolfClub, p, dimMin.GetResult<Vector3>(), outVec.GetResult<Vector3>(), MeleePadding))
+                    if (GolfBall == null && anim_stage == 2 && IsInsideVehicleOBB(GolfClub, p, modelMin, modelMax, MeleePadding))
                     {
                         // GET_ENTITY_TYPE 3 limits hits to objects. The club prop itself is
                         // excluded, since it always lies inside its own box.
