@@ -1404,7 +1404,7 @@ public class MenuExample : Script
                 }
                 // Ball impact needs a moving ball within ±0.25 m of a ped other than the player.
                 // It fires on every tick the ball stays in that box.
-                if (toggle_ball_impact && GolfBall != null && GolfBall.IsInArea(ped.Position - new Vector3(0.25f, 0.25f, 0.25f), ped.Position + new Vector3(0.25f, 0.25f, 0.25f)) && ped != player && GolfBall.Velocity != new Vector3(0.0f, 0.0f, 0.0f))
+                if (toggle_ball_impact && GolfBall != null && GolfBall.IsInArea(ped.Position - new Vector3(0.25f, 0.25f, 0.25f), ped.Position + new Vector3(0.25f, 0.25f, 0.25f)) && ped != player && GolfBall.Velocity != Vector3.Zero)
                 {
                     if (ball_impact_type == 1)
                     {
@@ -1429,7 +1429,7 @@ public class MenuExample : Script
                         World.AddExplosion(GolfBall.Position, GolfExplosion, explosion_radius, explode_cam_shake, explode_audible, explode_invisible);
                     }
 
-                    GTA.Math.Vector3 worldUp = new GTA.Math.Vector3(0.0f, 0.0f, 1.0f);
+                    GTA.Math.Vector3 worldUp = GTA.Math.Vector3.WorldUp;
 
                     // Horizontal forward of the ped
                     GTA.Math.Vector3 pedForward = ped.ForwardVector;
@@ -1529,7 +1529,7 @@ public class MenuExample : Script
 
                 // The ball uses 0.5 m of padding, a tighter margin than the club.
                 Vector3 MeleeRadius = new Vector3(0.5f, 0.5f, 0.5f);
-                if (toggle_ball_impact && GolfBall != null && IsInsideVehicleOBB(GolfBall, v, modelMin, modelMax, MeleeRadius) && GolfBall.Velocity != new Vector3(0.0f, 0.0f, 0.0f))
+                if (toggle_ball_impact && GolfBall != null && IsInsideVehicleOBB(GolfBall, v, modelMin, modelMax, MeleeRadius) && GolfBall.Velocity != Vector3.Zero)
                 {
                     if (ball_impact_type == 1)
                     {
@@ -1552,7 +1552,7 @@ public class MenuExample : Script
                         World.AddExplosion(GolfBall.Position, GolfExplosion, explosion_radius, explode_cam_shake, explode_audible, explode_invisible);
                     }
 
-                    GTA.Math.Vector3 worldUp = new GTA.Math.Vector3(0.0f, 0.0f, 1.0f);
+                    GTA.Math.Vector3 worldUp = GTA.Math.Vector3.WorldUp;
 
                     // Horizontal forward of the vehicle
                     GTA.Math.Vector3 pedForward = v.ForwardVector;
