@@ -91,8 +91,8 @@ public class MenuExample : Script
 
     public void ShotTypeMenu(UIMenu menu)
     {
-        List<dynamic> forceItems = new List<dynamic>() { "Wood", "Putt", "Custom", "Iron", "Wedge" };
-        UIMenuListItem newitem = new UIMenuListItem("Shot type", forceItems, 0);
+        List<dynamic> shotTypeItems = new List<dynamic>() { "Wood", "Putt", "Custom", "Iron", "Wedge" };
+        UIMenuListItem newitem = new UIMenuListItem("Shot type", shotTypeItems, 0);
         NativeUI.ListChangedEvent onShotTypeChange = delegate (UIMenu sender, UIMenuListItem item, int index)
         {
             // The shot type only changes with no club held, because the club model and animations
@@ -157,8 +157,8 @@ public class MenuExample : Script
 
     public void FlagMenu(UIMenu menu)
     {
-        List<dynamic> forceItems = new List<dynamic>() { "-", "Spawn", "Remove" };
-        UIMenuListItem newitem = new UIMenuListItem("Flag", forceItems, 0);
+        List<dynamic> flagItems = new List<dynamic>() { "-", "Spawn", "Remove" };
+        UIMenuListItem newitem = new UIMenuListItem("Flag", flagItems, 0);
         void onFlagChange (UIMenu sender, UIMenuListItem item, int index)
         {
             if (item == newitem)
@@ -170,9 +170,9 @@ public class MenuExample : Script
                     if (GolfFlag != null && GolfHole != null) { GolfFlag.Delete(); GolfHole.Delete(); }
                     // The flag and hole share one point 1 m in front of the player. The hole check
                     // in onTick measures from the hole.
-                    GTA.Math.Vector3 pedpos = GTA.Game.Player.Character.Position + GTA.Game.Player.Character.ForwardVector*1.0f;
-                    GolfFlag = World.CreateProp("prop_golfflag", pedpos, GTA.Game.Player.Character.Rotation, false, true);
-                    GolfHole = World.CreateProp("ng_proc_sodacup_lid", pedpos, GTA.Game.Player.Character.Rotation, false, true);
+                    GTA.Math.Vector3 flagpos = GTA.Game.Player.Character.Position + GTA.Game.Player.Character.ForwardVector*1.0f;
+                    GolfFlag = World.CreateProp("prop_golfflag", flagpos, GTA.Game.Player.Character.Rotation, false, true);
+                    GolfHole = World.CreateProp("ng_proc_sodacup_lid", flagpos, GTA.Game.Player.Character.Rotation, false, true);
                     GolfFlag.AddBlip();
                     GolfFlag.CurrentBlip.Color = BlipColor.Red;
                     GolfFlag.CurrentBlip.Scale = 0.8f;
@@ -186,24 +186,24 @@ public class MenuExample : Script
 
     public void HookSliceMenu(UIMenu menu)
     {
-        List<dynamic> forceItems = new List<dynamic>() { "0" };
+        List<dynamic> hookSliceItems = new List<dynamic>() { "0" };
         int start_val = 0;
         for (int i = 0; i < 62; i++)
         {
             // After "0" the list steps up by 3 to 30, then wraps to -30 when it reaches 33 and
             // climbs again. Across 62 iterations it cycles through -30..30 more than once, so
             // different indexes can hold the same value.
-            start_val = start_val + 3; if (start_val == 33) { start_val = -30; } forceItems.Add(start_val.ToString());
+            start_val = start_val + 3; if (start_val == 33) { start_val = -30; } hookSliceItems.Add(start_val.ToString());
         }
-        UIMenuListItem newitem = new UIMenuListItem("Hook/Slice(+/-)", forceItems, 0);
+        UIMenuListItem newitem = new UIMenuListItem("Hook/Slice(+/-)", hookSliceItems, 0);
         void onHookSliceChange(UIMenu sender, UIMenuListItem item, int index)
         {
             if (item == newitem && anim_stage != 2 && is_ped_hit != 1 && is_veh_hit != 1 && is_prop_hit != 1)
             {
-                string toggle_string_val = item.Items[index].ToString();
+                string selected_string_val = item.Items[index].ToString();
                 // The list entries are strings, so the numeric value is recovered by parsing the
                 // selected text rather than from the index.
-                hook_slice = Convert.ToInt32(toggle_string_val);
+                hook_slice = Convert.ToInt32(selected_string_val);
             }
         }
         menu.AddItem(newitem); menu.OnListChange += onHookSliceChange;
@@ -211,19 +211,19 @@ public class MenuExample : Script
 
     public void FadeDrawMenu(UIMenu menu)
     {
-        List<dynamic> forceItems = new List<dynamic>() { "0" };
+        List<dynamic> fadeDrawItems = new List<dynamic>() { "0" };
         int start_val = 0;
         for (int i = 0; i < 62; i++)
         {
-            start_val = start_val + 3; if (start_val == 33) { start_val = -30; } forceItems.Add(start_val.ToString());
+            start_val = start_val + 3; if (start_val == 33) { start_val = -30; } fadeDrawItems.Add(start_val.ToString());
         }
-        UIMenuListItem newitem = new UIMenuListItem("Fade/Draw(+/-)", forceItems, 0);
+        UIMenuListItem newitem = new UIMenuListItem("Fade/Draw(+/-)", fadeDrawItems, 0);
         void onFadeDrawChange(UIMenu sender, UIMenuListItem item, int index)
         {
             if (item == newitem)
             {
-                string toggle_string_val = item.Items[index].ToString();
-                draw_fade = Convert.ToInt32(toggle_string_val);
+                string selected_string_val = item.Items[index].ToString();
+                draw_fade = Convert.ToInt32(selected_string_val);
             }
         }
         menu.AddItem(newitem); menu.OnListChange += onFadeDrawChange;
@@ -231,23 +231,23 @@ public class MenuExample : Script
 
     public void BallHeightMenu(UIMenu menu)
     {
-        List<dynamic> forceItems = new List<dynamic>() { "0" };
+        List<dynamic> ballHeightItems = new List<dynamic>() { "0" };
         int start_val = 0;
         for (int i = 0; i < 47; i++)
         {
             // Entries are stored negated: 3..15 show as "-3".."-15", then the wrap at 18 restarts
             // at -30 and shows as "30", "27" and so on. The handler negates again, so ball_height
             // is the un-negated counter value.
-            start_val = start_val + 3; if (start_val == 18) { start_val = -30; } forceItems.Add((start_val * -1).ToString());
+            start_val = start_val + 3; if (start_val == 18) { start_val = -30; } ballHeightItems.Add((start_val * -1).ToString());
         }
-        UIMenuListItem newitem = new UIMenuListItem("Ball height", forceItems, 0);
+        UIMenuListItem newitem = new UIMenuListItem("Ball height", ballHeightItems, 0);
         void onBallHeightChange(UIMenu sender, UIMenuListItem item, int index)
         {
             if (item == newitem && anim_stage != 2 && is_ped_hit != 1 && is_veh_hit != 1 && is_prop_hit != 1)
             {
-                string toggle_string_val = item.Items[index].ToString();
+                string selected_string_val = item.Items[index].ToString();
                 // This undoes the display negation above. Selecting "-6" sets ball_height to 6.
-                ball_height = -1 * Convert.ToInt32(toggle_string_val);
+                ball_height = -1 * Convert.ToInt32(selected_string_val);
             }
         }
         menu.AddItem(newitem); menu.OnListChange += onBallHeightChange;
@@ -257,38 +257,38 @@ public class MenuExample : Script
     {
         // Each submenu below writes straight to the ini on every accepted edit via SetValue
         // followed by Save. Rejected or empty input leaves both the field and the file untouched.
-        UIMenu newsub_forcehookheight = _menuPool.AddSubMenu(menu, "Custom Settings");
+        UIMenu newsub_customsettings = _menuPool.AddSubMenu(menu, "Custom Settings");
 
         // The ini is loaded before the items are built so that every label shows the saved value
         // rather than the field defaults.
         loadCfg();
 
-        UIMenu newsub_moreoptions = _menuPool.AddSubMenu(newsub_forcehookheight, "Custom Shot Settings");
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom X: \t" + Convert.ToString(custom_force_x), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Y: \t" + Convert.ToString(custom_force_y), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Z: \t" + Convert.ToString(custom_force_z), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Club: \t" + Convert.ToString(custom_club), "Club types: 0: iron, 1: wedge, 2: wood, 3: putter, 4, 7 = 2 baseball bats, 5 = new iron, 6 = pool cue, 8 = nightstick"));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Roll time: \t" + Convert.ToString(custom_ball_fly_lim), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Shot Magnifier: \t" + Convert.ToString(shot_magnifier), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Rotation X: \t" + Convert.ToString(custom_rot_x), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Rotation Y: \t" + Convert.ToString(custom_rot_y), ""));
-        newsub_moreoptions.AddItem(new UIMenuItem("Custom Rotation Z: \t" + Convert.ToString(custom_rot_z), ""));
-        newsub_moreoptions.RefreshIndex();
+        UIMenu newsub_customshot = _menuPool.AddSubMenu(newsub_customsettings, "Custom Shot Settings");
+        newsub_customshot.AddItem(new UIMenuItem("Custom X: \t" + Convert.ToString(custom_force_x), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Y: \t" + Convert.ToString(custom_force_y), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Z: \t" + Convert.ToString(custom_force_z), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Club: \t" + Convert.ToString(custom_club), "Club types: 0: iron, 1: wedge, 2: wood, 3: putter, 4, 7 = 2 baseball bats, 5 = new iron, 6 = pool cue, 8 = nightstick"));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Roll time: \t" + Convert.ToString(custom_ball_fly_lim), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Shot Magnifier: \t" + Convert.ToString(shot_magnifier), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Rotation X: \t" + Convert.ToString(custom_rot_x), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Rotation Y: \t" + Convert.ToString(custom_rot_y), ""));
+        newsub_customshot.AddItem(new UIMenuItem("Custom Rotation Z: \t" + Convert.ToString(custom_rot_z), ""));
+        newsub_customshot.RefreshIndex();
 
-        UIMenu newsub_random = _menuPool.AddSubMenu(newsub_forcehookheight, "Randomness Settings");
+        UIMenu newsub_random = _menuPool.AddSubMenu(newsub_customsettings, "Randomness Settings");
         newsub_random.AddItem(new UIMenuItem("Random X: \t" + Convert.ToString(random_hit_x), ""));
         newsub_random.AddItem(new UIMenuItem("Random Y: \t" + Convert.ToString(random_hit_y), ""));
         newsub_random.AddItem(new UIMenuItem("Random Z: \t" + Convert.ToString(random_hit_z), ""));
         newsub_random.RefreshIndex();
 
-        UIMenu newsub_water = _menuPool.AddSubMenu(newsub_forcehookheight, "Water shot Settings");
+        UIMenu newsub_water = _menuPool.AddSubMenu(newsub_customsettings, "Water shot Settings");
         newsub_water.AddItem(new UIMenuItem("Custom Water X: \t" + Convert.ToString(custom_water_skip_x), ""));
         newsub_water.AddItem(new UIMenuItem("Custom Water Y: \t" + Convert.ToString(custom_water_skip_y), ""));
         newsub_water.AddItem(new UIMenuItem("Custom Water Z: \t" + Convert.ToString(custom_water_skip_z), ""));
         newsub_water.AddItem(new UIMenuItem("Custom Water Chance: \t" + Convert.ToString(water_shot_odds), "Chances: 1 to 10"));
         newsub_water.RefreshIndex();
 
-        UIMenu newsub_morekeys = _menuPool.AddSubMenu(newsub_forcehookheight, "Custom Keys Settings");
+        UIMenu newsub_morekeys = _menuPool.AddSubMenu(newsub_customsettings, "Custom Keys Settings");
         newsub_morekeys.AddItem(new UIMenuItem("Golf Menu Key (Shift + ): \t" + Convert.ToString(menu_key), ""));
         newsub_morekeys.AddItem(new UIMenuItem("Add Ball: \t" + Convert.ToString(add_ball_key), ""));
         newsub_morekeys.AddItem(new UIMenuItem("Delete Ball Key (Shift + ): \t" + Convert.ToString(del_ball_key), ""));
@@ -298,7 +298,7 @@ public class MenuExample : Script
         newsub_morekeys.AddItem(new UIMenuItem("Camera Key (Shift + ): \t" + Convert.ToString(camera_key), ""));
         newsub_morekeys.RefreshIndex();
 
-        newsub_forcehookheight.AddItem(new UIMenuItem("Ball Color: \t" + Convert.ToString(ball_type), "0: white, 1: lime, 2: orange, 3: pink"));
+        newsub_customsettings.AddItem(new UIMenuItem("Ball Color: \t" + Convert.ToString(ball_type), "0: white, 1: lime, 2: orange, 3: pink"));
 
         void onBallColorSelect(UIMenu sender, UIMenuItem item, int index)
         {
@@ -322,30 +322,30 @@ public class MenuExample : Script
                 }
             }
         }
-        newsub_forcehookheight.OnItemSelect += onBallColorSelect;
+        newsub_customsettings.OnItemSelect += onBallColorSelect;
 
-        UIMenu newsub_putt = _menuPool.AddSubMenu(newsub_forcehookheight, "Putt Settings");
+        UIMenu newsub_putt = _menuPool.AddSubMenu(newsub_customsettings, "Putt Settings");
         newsub_putt.AddItem(new UIMenuItem("Putt Multiplier: \t" + Convert.ToString(putt_multiplier), "Between 1 and 20"));
         newsub_putt.AddItem(new UIMenuItem("Putt Custom Club: \t" + Convert.ToString(putt_custom_club), "1: putt, 2: wedge, 3: wood, 4: iron, 5: iron v"));
         newsub_putt.RefreshIndex();
 
 
-        UIMenu newsub_hitped = _menuPool.AddSubMenu(newsub_forcehookheight, "Hit Ped+Veh+Prop Settings");
-        UIMenuCheckboxItem newitem7_1 = new UIMenuCheckboxItem("Enable Hit Ped ", toggle_hit_ped, "You need to Delete ball for this to work");
-        newsub_hitped.AddItem(newitem7_1);
-        UIMenuCheckboxItem newitem7_2 = new UIMenuCheckboxItem("Enable Hit Car ", toggle_hit_veh, "You need to Delete ball for this to work");
-        newsub_hitped.AddItem(newitem7_2);
+        UIMenu newsub_hitped = _menuPool.AddSubMenu(newsub_customsettings, "Hit Ped+Veh+Prop Settings");
+        UIMenuCheckboxItem newitem_hit_ped = new UIMenuCheckboxItem("Enable Hit Ped ", toggle_hit_ped, "You need to Delete ball for this to work");
+        newsub_hitped.AddItem(newitem_hit_ped);
+        UIMenuCheckboxItem newitem_hit_veh = new UIMenuCheckboxItem("Enable Hit Car ", toggle_hit_veh, "You need to Delete ball for this to work");
+        newsub_hitped.AddItem(newitem_hit_veh);
         newsub_hitped.AddItem(new UIMenuItem("Hit PedVeh Force X: \t" + Convert.ToString(hit_pedveh_x), ""));
         newsub_hitped.AddItem(new UIMenuItem("Hit PedVeh Force Y: \t" + Convert.ToString(hit_pedveh_y), ""));
         newsub_hitped.AddItem(new UIMenuItem("Hit PedVeh Force Z: \t" + Convert.ToString(hit_pedveh_z), ""));
-        UIMenuCheckboxItem newitem7_21 = new UIMenuCheckboxItem("Enable Hit Prop ", toggle_hit_prop, "You need to Delete ball for this to work");
-        newsub_hitped.AddItem(newitem7_21);
+        UIMenuCheckboxItem newitem_hit_prop = new UIMenuCheckboxItem("Enable Hit Prop ", toggle_hit_prop, "You need to Delete ball for this to work");
+        newsub_hitped.AddItem(newitem_hit_prop);
         newsub_hitped.RefreshIndex();
 
 
-        UIMenu newsub_ballimpact = _menuPool.AddSubMenu(newsub_forcehookheight, "Ball Impact Settings");
-        UIMenuCheckboxItem newitem8_1 = new UIMenuCheckboxItem("Enable Ball Impact ", toggle_ball_impact);
-        newsub_ballimpact.AddItem(newitem8_1);
+        UIMenu newsub_ballimpact = _menuPool.AddSubMenu(newsub_customsettings, "Ball Impact Settings");
+        UIMenuCheckboxItem newitem_ball_impact = new UIMenuCheckboxItem("Enable Ball Impact ", toggle_ball_impact);
+        newsub_ballimpact.AddItem(newitem_ball_impact);
         newsub_ballimpact.AddItem(new UIMenuItem("Impact Type: \t" + Convert.ToString(ball_impact_type), "0: non explosive, 1: explosive"));
         newsub_ballimpact.AddItem(new UIMenuItem("Impact Force X: \t" + Convert.ToString(ball_imp_x), ""));
         newsub_ballimpact.AddItem(new UIMenuItem("Impact Force Y: \t" + Convert.ToString(ball_imp_y), ""));
@@ -353,19 +353,19 @@ public class MenuExample : Script
         newsub_ballimpact.AddItem(new UIMenuItem("Explosion Type: \t" + Convert.ToString(explosion_type), "0: small, 1: mid, 2: big+blue+yellow, 3: molotov, 4: flare, 5: gas can, 6: smoke, 7: big smoke, 8: firework, 9: flame, 10: steam, 11: fire hydrant, 12: extinguisher, 13: big+blue+red"));
         newsub_ballimpact.AddItem(new UIMenuItem("Explosion Radius: \t" + Convert.ToString(explosion_radius), ""));
         newsub_ballimpact.AddItem(new UIMenuItem("Explosion Cam Shake: \t" + Convert.ToString(explode_cam_shake), ""));
-        UIMenuCheckboxItem newitem8_2 = new UIMenuCheckboxItem("Explosion Audible ", explode_audible);
-        newsub_ballimpact.AddItem(newitem8_2);
-        UIMenuCheckboxItem newitem8_3 = new UIMenuCheckboxItem("Explosion Invisible ", explode_invisible);
-        newsub_ballimpact.AddItem(newitem8_3);
+        UIMenuCheckboxItem newitem_explode_audible = new UIMenuCheckboxItem("Explosion Audible ", explode_audible);
+        newsub_ballimpact.AddItem(newitem_explode_audible);
+        UIMenuCheckboxItem newitem_explode_invisible = new UIMenuCheckboxItem("Explosion Invisible ", explode_invisible);
+        newsub_ballimpact.AddItem(newitem_explode_invisible);
         newsub_ballimpact.RefreshIndex();
 
 
-        UIMenu newsub_pedballimpacthit = _menuPool.AddSubMenu(newsub_forcehookheight, "Ped Ball Impact, Hit Settings");
-        UIMenuCheckboxItem newitem9_1 = new UIMenuCheckboxItem("Hostile Ped: \t", ped_hostile, "Affects Hit Ped AND Ball Impact");
-        newsub_pedballimpacthit.AddItem(newitem9_1);
+        UIMenu newsub_pedballimpacthit = _menuPool.AddSubMenu(newsub_customsettings, "Ped Ball Impact, Hit Settings");
+        UIMenuCheckboxItem newitem_ped_hostile = new UIMenuCheckboxItem("Hostile Ped: \t", ped_hostile, "Affects Hit Ped AND Ball Impact");
+        newsub_pedballimpacthit.AddItem(newitem_ped_hostile);
         newsub_pedballimpacthit.AddItem(new UIMenuItem("Damage to Ped: \t" + Convert.ToString(ped_damage), "Affects Hit Ped AND Ball Impact"));
-        UIMenuCheckboxItem newitem9_2 = new UIMenuCheckboxItem("Ped Ragdoll: \t", ped_ragdoll, "Affects Hit Ped AND Ball Impact" );
-        newsub_pedballimpacthit.AddItem(newitem9_2);
+        UIMenuCheckboxItem newitem_ped_ragdoll = new UIMenuCheckboxItem("Ped Ragdoll: \t", ped_ragdoll, "Affects Hit Ped AND Ball Impact" );
+        newsub_pedballimpacthit.AddItem(newitem_ped_ragdoll);
         newsub_pedballimpacthit.AddItem(new UIMenuItem("Ragdoll time: \t" + Convert.ToString(ped_ragdoll_time), "Time in ms"));
         newsub_pedballimpacthit.AddItem(new UIMenuItem("Ragdoll type: \t" + Convert.ToString(ped_ragdoll_type), "Types: 0 to 3"));
         newsub_pedballimpacthit.RefreshIndex();
@@ -710,9 +710,9 @@ public class MenuExample : Script
 
         void onHitCheckboxChange(UIMenu sender, UIMenuCheckboxItem item, bool checked_)
         {
-            if (item == newitem7_1) { toggle_hit_ped = checked_; Config.SetValue<bool>("General", "toggle_hit_ped", toggle_hit_ped); Config.Save(); }
-            if (item == newitem7_2) { toggle_hit_veh = checked_; Config.SetValue<bool>("General", "toggle_hit_veh", toggle_hit_veh); Config.Save(); }
-            if (item == newitem7_21) { toggle_hit_prop = checked_; Config.SetValue<bool>("General", "toggle_hit_prop", toggle_hit_prop); Config.Save(); }
+            if (item == newitem_hit_ped) { toggle_hit_ped = checked_; Config.SetValue<bool>("General", "toggle_hit_ped", toggle_hit_ped); Config.Save(); }
+            if (item == newitem_hit_veh) { toggle_hit_veh = checked_; Config.SetValue<bool>("General", "toggle_hit_veh", toggle_hit_veh); Config.Save(); }
+            if (item == newitem_hit_prop) { toggle_hit_prop = checked_; Config.SetValue<bool>("General", "toggle_hit_prop", toggle_hit_prop); Config.Save(); }
         }
 
 
@@ -761,9 +761,9 @@ public class MenuExample : Script
 
         void onImpactCheckboxChange(UIMenu sender, UIMenuCheckboxItem item, bool checked_)
         {
-            if (item == newitem8_1) { toggle_ball_impact = checked_; Config.SetValue<bool>("General", "toggle_ball_impact", toggle_ball_impact); Config.Save(); }
-            if (item == newitem8_2) { explode_audible = checked_; Config.SetValue<bool>("General", "explode_audible", explode_audible); Config.Save(); }
-            if (item == newitem8_3) { explode_invisible = checked_; Config.SetValue<bool>("General", "explode_invisible", explode_invisible); Config.Save(); }
+            if (item == newitem_ball_impact) { toggle_ball_impact = checked_; Config.SetValue<bool>("General", "toggle_ball_impact", toggle_ball_impact); Config.Save(); }
+            if (item == newitem_explode_audible) { explode_audible = checked_; Config.SetValue<bool>("General", "explode_audible", explode_audible); Config.Save(); }
+            if (item == newitem_explode_invisible) { explode_invisible = checked_; Config.SetValue<bool>("General", "explode_invisible", explode_invisible); Config.Save(); }
         }
 
 
@@ -868,8 +868,8 @@ public class MenuExample : Script
 
         void onPedCheckboxChange(UIMenu sender, UIMenuCheckboxItem item, bool checked_)
         {
-            if (item == newitem9_1) { ped_hostile = checked_; Config.SetValue<bool>("General", "ped_hostile", ped_hostile); Config.Save(); }
-            if (item == newitem9_2) { ped_ragdoll = checked_; Config.SetValue<bool>("General", "ped_ragdoll", ped_ragdoll); Config.Save(); }
+            if (item == newitem_ped_hostile) { ped_hostile = checked_; Config.SetValue<bool>("General", "ped_hostile", ped_hostile); Config.Save(); }
+            if (item == newitem_ped_ragdoll) { ped_ragdoll = checked_; Config.SetValue<bool>("General", "ped_ragdoll", ped_ragdoll); Config.Save(); }
         }
 
 
@@ -924,7 +924,7 @@ public class MenuExample : Script
         }
 
 
-        newsub_moreoptions.OnItemSelect += onCustomShotSelect;
+        newsub_customshot.OnItemSelect += onCustomShotSelect;
         newsub_random.OnItemSelect += onRandomSelect;
         newsub_water.OnItemSelect += onWaterSelect;
         newsub_morekeys.OnItemSelect += onKeysSelect;
@@ -1374,16 +1374,16 @@ public class MenuExample : Script
                         // ball_height 0 is treated as 1, giving -0.49. This value multiplies
                         // WorldDown, so a negative result pushes upward. For example, ball_height
                         // 30 gives -0.2.
-                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
+                        float height_hit_pedveh_z = -0.5f + ball_height * 0.01f;
                         // hook_slice scales the sideways push. 30 gives 1 + 3 = 4 and -30 gives
                         // -2.
-                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
+                        float hook_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         // Taking the absolute value of X means the random part can only strengthen
                         // the forward push, never reverse it.
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
-                        float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
+                        float val_y = side_hit_pedveh_y * hook_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_z = height_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
                         combinedVelocity = combinedVelocity * force;
@@ -1471,11 +1471,11 @@ public class MenuExample : Script
             {
                 // model and model dimensions
                 Hash model = Function.Call<Hash>(Hash.GET_ENTITY_MODEL, v);
-                var outVec = new OutputArgument();
+                var dimMax = new OutputArgument();
                 var dimMin = new OutputArgument();
-                Function.Call(Hash.GET_MODEL_DIMENSIONS, (int)model, dimMin, outVec);
+                Function.Call(Hash.GET_MODEL_DIMENSIONS, (int)model, dimMin, dimMax);
                 Vector3 modelMin = dimMin.GetResult<Vector3>();
-                Vector3 modelMax = outVec.GetResult<Vector3>();
+                Vector3 modelMax = dimMax.GetResult<Vector3>();
 
                 // 0.75 m of padding on every side of the vehicle bounds stands in for the club's
                 // own reach.
@@ -1509,12 +1509,12 @@ public class MenuExample : Script
                         if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
                         else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
-                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
-                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
+                        float height_hit_pedveh_z = -0.5f + ball_height * 0.01f;
+                        float hook_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
-                        float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
+                        float val_y = side_hit_pedveh_y * hook_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_z = height_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
                         combinedVelocity = combinedVelocity * force;
@@ -1528,8 +1528,8 @@ public class MenuExample : Script
                 }
 
                 // The ball uses 0.5 m of padding, a tighter margin than the club.
-                Vector3 MeleeRadius = new Vector3(0.5f, 0.5f, 0.5f);
-                if (toggle_ball_impact && GolfBall != null && IsInsideVehicleOBB(GolfBall, v, modelMin, modelMax, MeleeRadius) && GolfBall.Velocity != Vector3.Zero)
+                Vector3 BallPadding = new Vector3(0.5f, 0.5f, 0.5f);
+                if (toggle_ball_impact && GolfBall != null && IsInsideVehicleOBB(GolfBall, v, modelMin, modelMax, BallPadding) && GolfBall.Velocity != Vector3.Zero)
                 {
                     if (ball_impact_type == 1)
                     {
@@ -1555,24 +1555,24 @@ public class MenuExample : Script
                     GTA.Math.Vector3 worldUp = GTA.Math.Vector3.WorldUp;
 
                     // Horizontal forward of the vehicle
-                    GTA.Math.Vector3 pedForward = v.ForwardVector;
-                    pedForward = pedForward - worldUp * GTA.Math.Vector3.Dot(pedForward, worldUp); // remove vertical part
-                    if (pedForward.LengthSquared() < 1e-6f)
-                        pedForward = GTA.Math.Vector3.Normalize(new GTA.Math.Vector3(1.0f, 0.0f, 0.0f)); // default if degenerate
+                    GTA.Math.Vector3 vehForward = v.ForwardVector;
+                    vehForward = vehForward - worldUp * GTA.Math.Vector3.Dot(vehForward, worldUp); // remove vertical part
+                    if (vehForward.LengthSquared() < 1e-6f)
+                        vehForward = GTA.Math.Vector3.Normalize(new GTA.Math.Vector3(1.0f, 0.0f, 0.0f)); // default if degenerate
                     else
-                        pedForward = GTA.Math.Vector3.Normalize(pedForward);
+                        vehForward = GTA.Math.Vector3.Normalize(vehForward);
 
                     // Horizontal right of the vehicle
-                    GTA.Math.Vector3 pedRight = GTA.Math.Vector3.Normalize(GTA.Math.Vector3.Cross(pedForward, worldUp));
+                    GTA.Math.Vector3 vehRight = GTA.Math.Vector3.Normalize(GTA.Math.Vector3.Cross(vehForward, worldUp));
 
                     // Up remains world Z
-                    GTA.Math.Vector3 pedUp = worldUp;
+                    GTA.Math.Vector3 vehUp = worldUp;
 
                     // Velocity in vehicle local space
                     GTA.Math.Vector3 worldVelocity =
-                        pedForward * ball_imp_x * -1 +
-                        pedRight * ball_imp_y +
-                        pedUp * ball_imp_z;
+                        vehForward * ball_imp_x * -1 +
+                        vehRight * ball_imp_y +
+                        vehUp * ball_imp_z;
 
                     worldVelocity = worldVelocity * force;
 
@@ -1585,11 +1585,11 @@ public class MenuExample : Script
             foreach (GTA.Prop p in Props)
             {
                 Hash model = Function.Call<Hash>(Hash.GET_ENTITY_MODEL, p);
-                var outVec = new OutputArgument();
+                var dimMax = new OutputArgument();
                 var dimMin = new OutputArgument();
-                Function.Call(Hash.GET_MODEL_DIMENSIONS, (int)model, dimMin, outVec);
+                Function.Call(Hash.GET_MODEL_DIMENSIONS, (int)model, dimMin, dimMax);
                 Vector3 modelMin = dimMin.GetResult<Vector3>();
-                Vector3 modelMax = outVec.GetResult<Vector3>();
+                Vector3 modelMax = dimMax.GetResult<Vector3>();
 
                 Vector3 MeleePadding = new Vector3(0.75f, 0.75f, 0.75f);
 
@@ -1622,12 +1622,12 @@ public class MenuExample : Script
                         if (hit_pedveh_y == 0.0f && hook_slice != 0) { side_hit_pedveh_y = 1.0f; }
                         else { side_hit_pedveh_y = hit_pedveh_y; }
                         if (ball_height == 0) { ball_height = 1; }
-                        float tmplate_hit_pedveh_z = -0.5f + ball_height * 0.01f;
-                        float tmplate_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
+                        float height_hit_pedveh_z = -0.5f + ball_height * 0.01f;
+                        float hook_hit_pedveh_y = 1.0f + hook_slice * 0.1f;
                         if (random_final_x < 0) { random_final_x = random_final_x * -1; }
                         GTA.Math.Vector3 up = GTA.Math.Vector3.WorldDown;
-                        float val_y = side_hit_pedveh_y * tmplate_hit_pedveh_y + random_final_y * 0.1f;
-                        float val_z = tmplate_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
+                        float val_y = side_hit_pedveh_y * hook_hit_pedveh_y + random_final_y * 0.1f;
+                        float val_z = height_hit_pedveh_z * hit_pedveh_z + random_final_z * 0.1f;
                         float val_x = hit_pedveh_x + random_final_x * 0.1f;
                         var combinedVelocity = fwd * val_x + up * val_z + right * val_y;
                         combinedVelocity = combinedVelocity * force;
@@ -2014,7 +2014,7 @@ public class MenuExample : Script
                             ballrotation = new GTA.Math.Vector3(PlayerPed.Rotation.X + custom_rot_x, PlayerPed.Rotation.Y + ball_height + custom_rot_y, (PlayerPed.Rotation.Z + 180) + hook_slice + custom_rot_z);
                         }
                         GolfBall.Rotation = ballrotation;
-                        int force_testy = force_multiplier * 100;
+                        int force_time = force_multiplier * 100;
                         int force_half = 0;
                         // force_half is force_multiplier/2 rounded up. For example, 5 gives 3.
                         // Pulses from that index onward apply the draw/fade curve.
@@ -2045,7 +2045,7 @@ public class MenuExample : Script
                                 // once that passes 1200 ms, which applies from force_multiplier
                                 // 13.
                                 Wait(100);
-                                if (force_testy > 1200 && i >= 12) { GolfClub.Delete(); }
+                                if (force_time > 1200 && i >= 12) { GolfClub.Delete(); }
                             }
                         }
                         else if (shot_type == 1)
@@ -2084,7 +2084,7 @@ public class MenuExample : Script
                                 }
                                 Function.Call(GTA.Native.Hash.APPLY_FORCE_TO_ENTITY_CENTER_OF_MASS, GolfBall, 1, force * (1.2f + random_final_x), 0f + random_final_y, force * (0.5f + random_final_z), true, true, true, true);
                                 Wait(100);
-                                if (force_testy > 1200 && i >= 12) { GolfClub.Delete(); }
+                                if (force_time > 1200 && i >= 12) { GolfClub.Delete(); }
                             }
                         }
                         else if (shot_type == 4)
@@ -2103,7 +2103,7 @@ public class MenuExample : Script
                                 }
                                 Function.Call(GTA.Native.Hash.APPLY_FORCE_TO_ENTITY_CENTER_OF_MASS, GolfBall, 1, force * (0.4f + random_final_x), 0f + random_final_y, force * (0.3f + random_final_z), true, true, true, true);
                                 Wait(100);
-                                if (force_testy > 1200 && i >= 12) { GolfClub.Delete(); }
+                                if (force_time > 1200 && i >= 12) { GolfClub.Delete(); }
                             }
                         }
                     }
